@@ -79,6 +79,7 @@ public class HelpScreen : UIScreen
 
     public void LocalizeText1()
     {
+        m_DescriptionText.text = app.localization.GetString("help1_text");
     }
 
     public void LocalizeText2()
