@@ -61,7 +61,7 @@ public class Host
 			case "click/3": Click(w[1], w[2], null); break;
 			case "click/4": Click(w[1], w[2], w[3]); break;
 			case "back/1": Input.PressKey(KeyCode.Escape); Wait(FrameTime); break;
-			case "tap/2": Tap(int.Parse(w[1])); break;
+			case "tap/2": Tap(Tiles()[int.Parse(w[1])]); break;
 			case "drag/3": Drag(1, float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)); break;
 			case "zoom/2": Drag(2, 0f, float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 			case "show/1": Console.Write(Show()); break;
@@ -115,9 +115,9 @@ public class Host
 	/// <summary>
 	/// A left click at the tile's screen point: pressed for one frame, released on the next.
 	/// </summary>
-	public void Tap(int n)
+	public void Tap(Tile tile)
 	{
-		Input.mousePosition = ScreenPoint(Tiles()[n]);
+		Input.mousePosition = ScreenPoint(tile);
 		Input.SetMouseButton(0, true);
 		Wait(FrameTime);
 		Input.SetMouseButton(0, false);
