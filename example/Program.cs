@@ -32,7 +32,15 @@ public class Host
 		string line;
 		while(!PlayerLoop.quitting && (line = Console.ReadLine()) != null)
 		{
-			host.Run(line);
+			// As Unity's console does, an exception is logged and the game goes on.
+			try
+			{
+				host.Run(line);
+			}
+			catch(Exception e)
+			{
+				Console.WriteLine(e.GetBaseException().Message);
+			}
 		}
 		if(!PlayerLoop.quitting)
 		{
