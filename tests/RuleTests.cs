@@ -31,7 +31,6 @@ public class RuleTests
 		var a = h.Tiles()[0];
 		var b = h.Tiles().First(t => t != a && t.m_TileIndex == a.m_TileIndex);
 		h.Tap(a);
-		h.Run("wait 0");
 		Input.mousePosition = h.ScreenPoint(b);
 		Input.SetMouseButton(0, true);
 		h.Wait(Host.FrameTime);
