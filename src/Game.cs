@@ -417,7 +417,7 @@ public class Game : AppComponent
 		}
 		else if(m_ScoreMultiplier > 0f)
 		{
-			m_ScoreMultiplier -= 0.285f * Time.deltaTime;
+			m_ScoreMultiplier = Mathf.Max(m_ScoreMultiplier - 0.285f * Time.deltaTime, 0f);
 		}
 		else
 		{

@@ -25,6 +25,7 @@ public class GameScreen : UIScreen
     private Material m_TileSelectionMaterial;
     private Vector2 m_TileScale = Vector2.one;
     private int m_Width;
+    private int m_Height;
 
     private float m_Multiplier;
     private float m_Scale1;
@@ -66,6 +67,7 @@ public class GameScreen : UIScreen
     {
         m_TileScale = new Vector2(1.0f / w, 1.0f / h);
         m_Width = w;
+        m_Height = h;
     }
 
     public void SetTileSelection(int idx)
@@ -77,9 +79,8 @@ public class GameScreen : UIScreen
         else
         { 
             int tx = idx % m_Width;
-            // Rows are flipped so row 0 of the index maps to the top of the texture. This uses
-            // m_Width for the row count, so it assumes a square grid.
-            int ty = (m_Width-1) - ((idx / m_Width));
+            // Rows are flipped so row 0 of the index maps to the top of the texture.
+            int ty = (m_Height-1) - ((idx / m_Width));
             // Packs scale into xy and offset into zw. For example, w=4 and idx=5 gives tx=1, ty=2,
             // which makes the vector (0.25, 0.25, 0.25, 0.5).
             m_TileSelectionMaterial.SetVector("_TileOffset", new Vector4(m_TileScale.x, m_TileScale.y, m_TileScale.x * tx, m_TileScale.y * ty));

@@ -67,8 +67,8 @@ public class Localization : AppComponent
                 // The literal escape sequences \n and \t are turned into real newlines and tabs.
                 value = s.Substring(find+1).Trim().Replace("\\n", "\n").Replace("\\t", "\t");
 
-                // Add throws on a duplicate key, which aborts the rest of the file.
-                m_Strings.Add(key, value);
+                // A repeated key takes the later value.
+                m_Strings[key] = value;
             }
             else
             {

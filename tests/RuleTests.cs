@@ -61,6 +61,18 @@ public class RuleTests
 			h.Wait(0.5f);
 			Assert.Equal(m - rate * 0.5f, h.Multiplier(), 3);
 		}
+		var a = h.Tiles()[0];
+		h.Tap(a);
+		Input.mousePosition = h.ScreenPoint(h.Tiles().First(t => t != a && t.m_TileIndex == a.m_TileIndex));
+		Input.SetMouseButton(0, true);
+		while(h.Multiplier() > 0f)
+		{
+			h.Wait(Host.FrameTime);
+		}
+		int score = h.app.game.score;
+		Input.SetMouseButton(0, false);
+		h.Wait(Host.FrameTime);
+		Assert.Equal(score + 10, h.app.game.score);
 		h.Wait(5f);
 		Assert.Equal(0f, h.Multiplier());
 		var label = h.app.m_Game.m_GameScreen.m_MultiplierLabel1;
@@ -107,7 +119,7 @@ public class RuleTests
 		var culture = CultureInfo.CurrentUICulture;
 		try
 		{
-			Resources.Add("Localizations/French", new TextAsset("// a=comment\r\nkey = a=b\n\n no key line\n=novalue\nesc=one\\ntwo\\tthree\nurl=x // y"));
+			Resources.Add("Localizations/French", new TextAsset("// a=comment\r\nkey = a=b\n\n no key line\n=novalue\nurl=first\nesc=one\\ntwo\\tthree\nurl=x // y"));
 			CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
 			var log = World.Log(() => h.app.localization.OnAppInit());
 			Assert.Contains("Wrong format at line 2", log);
@@ -204,6 +216,8 @@ public class RuleTests
 		Assert.Equal(5, h.app.themeManager.transform.childCount);
 		var counts = h.Tiles().GroupBy(t => t.m_TileIndex).OrderBy(g => g.Key).Select(g => g.Count());
 		Assert.Equal(new[] { 4, 4, 4, 2, 2 }, counts);
+		h.Tap(h.Tiles().First(t => t.m_TileIndex == 4));
+		Assert.Equal(new Vector4(1f / 3f, 0.5f, 1f / 3f, 0f), h.app.m_Game.m_GameScreen.m_TileSelection.material.GetVector("_TileOffset"));
 	}
 
 	[Fact]
