@@ -19,7 +19,7 @@ public class BackgroundCamera : MonoBehaviour
 	{
 		if(Screen.width > Screen.height)
 		{
-			m_Camera.orthographicSize = 0.5f * ((float)Screen.height / (float)Screen.width);
+			m_Camera.orthographicSize = 0.5f * ((float)Screen.height / Screen.width);
 		}
 		else
 		{

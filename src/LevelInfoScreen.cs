@@ -21,7 +21,7 @@ public class LevelInfoScreen : UIScreen
         // Clamped because the accumulated total can exceed the completion score. A completion
         // score of 0 produces a division by zero, which float handles without throwing.
         m_ProgressFill.fillAmount = Mathf.Clamp01((float)app.saveData.gameSaveData[app.selectedThemeIndex][app.selectedLevelIndex].m_TotalScore /
-            (float)app.gameData[app.selectedThemeIndex][app.selectedLevelIndex].m_CompleteScore);
+            app.gameData[app.selectedThemeIndex][app.selectedLevelIndex].m_CompleteScore);
         m_BestScoreText.text = app.saveData.gameSaveData[app.selectedThemeIndex][app.selectedLevelIndex].m_TopScore.ToString();
     }
 

@@ -35,7 +35,7 @@ public class LevelSelectionScreen : UIScreen
 
         // Theme progress is the sum of the level totals over the sum of the completion scores,
         // capped at 100%.
-        float fill = Mathf.Clamp01((float)app.saveData.gameSaveData[app.selectedThemeIndex].totalScore / (float)app.gameData[app.selectedThemeIndex].completeScore);
+        float fill = Mathf.Clamp01((float)app.saveData.gameSaveData[app.selectedThemeIndex].totalScore / app.gameData[app.selectedThemeIndex].completeScore);
         m_ProgressText.text = string.Format("{0:0.0}%", fill*100.0);
         m_ProgressFill.fillAmount = fill;
 

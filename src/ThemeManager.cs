@@ -164,8 +164,8 @@ public class ThemeManager : AppComponent
 
 			// UV scale per cell: with w = 4 this is 2, mapping the base mesh's 1/8-wide face onto
 			// a quarter of the atlas.
-			float convx = 8.0f / (float)w;
-			float convy = 8.0f / (float)h;
+			float convx = 8.0f / w;
+			float convy = 8.0f / h;
 
 			// Destroy Pre Prefab
 			if (m_TilePrefabs != null) {
@@ -193,7 +193,7 @@ public class ThemeManager : AppComponent
 						continue;
 					}
 
-					tile = (GameObject)Instantiate(m_PieceBasePrefabs[(int)pt]);
+					tile = Instantiate(m_PieceBasePrefabs[(int)pt]);
 					tile.SetActive(false);
 					tile.name = string.Format("{0}Prefab_{1}", pt.ToString(), y*w + x);
 					tile.transform.parent = transform;
