@@ -183,7 +183,7 @@ public class App : MonoBehaviour
 	/// Requires the screen registered as "YesNoDialogScreen" to be a YesNoDialogScreen, or the cast
 	/// throws. If it is absent, nothing happens.
 	/// </summary>
-	public void ShowYesNoDialogScreen(string title, string message, UIScreen.DialogCallback positive, UIScreen.DialogCallback negative, bool escmyes)
+	public void ShowYesNoDialogScreen(string title, string message, UIScreen.DialogCallback positive, UIScreen.DialogCallback negative, bool escapeMeansYes)
 	{
 		UIScreen screen;
 
@@ -191,7 +191,7 @@ public class App : MonoBehaviour
 		{
 			var dialog = (YesNoDialogScreen)screen;
 
-			dialog.SetParameters(title, message, positive, negative, escmyes);
+			dialog.SetParameters(title, message, positive, negative, escapeMeansYes);
 
 			SwitchScreenInternal(screen);
 		}

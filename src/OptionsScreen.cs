@@ -61,8 +61,7 @@ public class OptionsScreen : UIScreen
 
         ButtonSound();
 
-        // The final argument differs from the pause menu's call. Its meaning is defined by
-        // ShowYesNoDialogScreen.
+        // Escape answers no here, while the pause menu's dialog takes it as yes.
         app.ShowYesNoDialogScreen(
             app.localization.GetString("startover_title"),
             app.localization.GetString("startover_text"),

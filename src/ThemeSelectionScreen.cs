@@ -37,9 +37,9 @@ public class ThemeSelectionScreen : UIScreen
 		}
 
 		float score = app.saveData.gameSaveData.totalScore;
-		float comple = app.gameData.completeScore;
+		float complete = app.gameData.completeScore;
 		// Overall progress as a 0..1 fraction; 45 of 90 shows "50.0%" and half the fill bar.
-		float progress = Mathf.Clamp01(score / comple);
+		float progress = Mathf.Clamp01(score / complete);
 
 		m_ProgressText.text = string.Format("{0:0.0}%", progress * 100.0);
 		m_ProgressFill.fillAmount = progress;

@@ -15,13 +15,13 @@ public class YesNoDialogScreen : UIScreen {
 	/// <summary>
 	/// Either callback may be null; the matching button then only plays its sound.
 	/// </summary>
-	public void SetParameters(string title, string message, DialogCallback positive, DialogCallback negative, bool escmyes)
+	public void SetParameters(string title, string message, DialogCallback positive, DialogCallback negative, bool escapeMeansYes)
 	{
 		m_TitleText.text = title;
 		m_MessageText.text = message;
 		m_Positive = positive;
 		m_Negative = negative;
-		m_EscapeMeansYes = escmyes;
+		m_EscapeMeansYes = escapeMeansYes;
 	}
 
 	public override void OnEscapeKey ()
