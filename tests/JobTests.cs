@@ -6,12 +6,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of ../shared/jobs.md, through the example's scene.
+/// One test for each thing the game does, through the example's scene.
 /// </summary>
 public class JobTests
 {
 	[Fact]
-	public void J01_StartShowsTheMainScreenAndBackQuitsStoringProgress()
+	public void StartShowsTheMainScreenAndBackQuitsStoringProgress()
 	{
 		var h = World.Start();
 		Assert.Equal("MainScreen", h.Visible());
@@ -23,7 +23,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J02_MainMenuOpensEachScreenAndAboutReturns()
+	public void MainMenuOpensEachScreenAndAboutReturns()
 	{
 		var h = World.Start();
 		foreach(var (button, screen) in new[] { ("Play", "ThemeSelectionScreen"), ("Help", "HelpScreen"), ("Options", "OptionsScreen"), ("About", "AboutScreen") })
@@ -36,7 +36,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J03_ThemeSelectionOpensTheNextThemeOnceThePreviousIsComplete()
+	public void ThemeSelectionOpensTheNextThemeOnceThePreviousIsComplete()
 	{
 		var h = World.Start();
 		h.Go("click MainScreen PlayButtonClick");
@@ -63,7 +63,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J04_LevelSelectionOpensTheNextLevelOnceThePreviousReachesItsScore()
+	public void LevelSelectionOpensTheNextLevelOnceThePreviousReachesItsScore()
 	{
 		var h = World.Start();
 		h.Go("click MainScreen PlayButtonClick", "click ThemeSelectionScreen SelectButtonClick 0");
@@ -83,7 +83,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J05_LevelInfoShowsProgressAndPlayLoadsTheTheme()
+	public void LevelInfoShowsProgressAndPlayLoadsTheTheme()
 	{
 		var h = World.Start();
 		h.Save(0, 0).m_TotalScore = 100;
@@ -101,7 +101,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J06_PlayingALevelToTheEndScoresAndSavesIt()
+	public void PlayingALevelToTheEndScoresAndSavesIt()
 	{
 		var h = World.Start();
 		h.Go("click MainScreen PlayButtonClick", "click ThemeSelectionScreen SelectButtonClick 0", "click LevelSelectionScreen SelectButtonClick 0");
@@ -125,7 +125,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J07_RightDragTurnsTheViewAndMiddleDragZoomsWithinBounds()
+	public void RightDragTurnsTheViewAndMiddleDragZoomsWithinBounds()
 	{
 		var h = World.Start();
 		h.Play();
@@ -142,7 +142,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J08_PauseFliesTilesOutResumeBringsThemBackAndMenuAsks()
+	public void PauseFliesTilesOutResumeBringsThemBackAndMenuAsks()
 	{
 		var h = World.Start();
 		h.Play();
@@ -167,7 +167,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J09_FinishedCountsTheTotalUpThenOffersAnAdAndRestarts()
+	public void FinishedCountsTheTotalUpThenOffersAnAdAndRestarts()
 	{
 		var h = World.Start();
 		h.Save(0, 0).m_TopScore = 500;
@@ -195,7 +195,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_OptionsToggleTheMixerAndStartOverAsksFirst()
+	public void OptionsToggleTheMixerAndStartOverAsksFirst()
 	{
 		var h = World.Start();
 		h.Go("click MainScreen OptionsButtonClick");
@@ -220,7 +220,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_HelpPagesWrapBothWaysAndLocalizeTheirTexts()
+	public void HelpPagesWrapBothWaysAndLocalizeTheirTexts()
 	{
 		var h = World.Start();
 		h.Go("click MainScreen HelpButtonClick");
@@ -246,7 +246,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12_ProgressAndMuteFlagsSurviveARestart()
+	public void ProgressAndMuteFlagsSurviveARestart()
 	{
 		var h = World.Start();
 		h.Go("click MainScreen OptionsButtonClick", "click OptionsScreen MusicButtonClick");
@@ -262,7 +262,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_LabelsAreLocalizedOnEveryShowFromTheSystemLanguageElseEnglish()
+	public void LabelsAreLocalizedOnEveryShowFromTheSystemLanguageElseEnglish()
 	{
 		var h = World.Start();
 		Assert.Equal("Play", h.Text("PlayButtonLabel"));
@@ -288,7 +288,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14_ASoundPlaysOncePerGroupAndLaterOnesWait()
+	public void ASoundPlaysOncePerGroupAndLaterOnesWait()
 	{
 		var h = World.Start();
 		h.app.soundController.Play("select");
@@ -305,7 +305,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J15_MusicPlaysThePlaylistInOrderAndStartsOver()
+	public void MusicPlaysThePlaylistInOrderAndStartsOver()
 	{
 		var h = World.Start();
 		var source = h.app.m_MusicController.GetComponent<AudioSource>();
@@ -320,7 +320,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J16_TheBannerShowsWhileTheWindowIsVisibleAndHidesInPlay()
+	public void TheBannerShowsWhileTheWindowIsVisibleAndHidesInPlay()
 	{
 		Host h = null;
 		var log = World.Log(() => h = World.Start());
@@ -335,7 +335,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J17_TheBackgroundCameraMakesTheLongerSideOneUnit()
+	public void TheBackgroundCameraMakesTheLongerSideOneUnit()
 	{
 		var h = World.Start();
 		var camera = h.app.transform.parent.GetComponentsInChildren<BackgroundCamera>()[0].GetComponent<Camera>();
@@ -355,7 +355,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J18_UnlockAllOpensEveryLevelAndTheme()
+	public void UnlockAllOpensEveryLevelAndTheme()
 	{
 		var h = World.Start();
 		h.app.saveData.UnlockAll();
@@ -367,7 +367,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J19_TheOkDialogShowsItsTextAndOkRunsTheCallback()
+	public void TheOkDialogShowsItsTextAndOkRunsTheCallback()
 	{
 		var h = World.Start();
 		bool ran = false;
