@@ -81,8 +81,8 @@ public class GameScreen : UIScreen
             int tx = idx % m_Width;
             // Rows are flipped so row 0 of the index maps to the top of the texture.
             int ty = (m_Height-1) - ((idx / m_Width));
-            // Packs scale into xy and offset into zw. For example, w=4 and idx=5 gives tx=1, ty=2,
-            // which makes the vector (0.25, 0.25, 0.25, 0.5).
+            // Packs scale into xy and offset into zw. For example, a 4x4 grid and idx=5 give tx=1,
+            // ty=2, which makes the vector (0.25, 0.25, 0.25, 0.5).
             m_TileSelectionMaterial.SetVector("_TileOffset", new Vector4(m_TileScale.x, m_TileScale.y, m_TileScale.x * tx, m_TileScale.y * ty));
             m_SelectionBack.gameObject.SetActive(true);
         }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Mute toggles take effect at once through the SaveData setters. They are written to disk only
-/// when the app quits.
+/// Mute toggles take effect at once through the SaveData setters. They are written to disk when a
+/// level finishes or the app quits.
 /// </summary>
 public class OptionsScreen : UIScreen
 {

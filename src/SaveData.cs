@@ -75,7 +75,8 @@ public class SaveData : AppComponent
             }
         }
 
-        // Store runs only on a normal quit, so progress can be lost if the process is killed.
+        // Store runs on a normal quit and when a level finishes, so changes made since can be lost if
+        // the process is killed.
         PlayerPrefs.Save();
     }
 
