@@ -238,9 +238,9 @@ public class ThemeManager : AppComponent
 		{
 			GameObject tile;
 			MeshRenderer tilemr;
-			for (int y=0; y<m_TilePrefabs.Length; y++)
+			for (int i=0; i<m_TilePrefabs.Length; i++)
 			{
-				tile = m_TilePrefabs[y];
+				tile = m_TilePrefabs[i];
 				tilemr = tile.GetComponent<MeshRenderer>();
 				tilemr.material = m_TileMaterial;
 			}
